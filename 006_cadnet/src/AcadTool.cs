@@ -846,10 +846,9 @@ namespace cadnet
             Vector3d vecX = new Vector3d(1, 0, 0);
             Vector3d vecY = new Vector3d(0, 1, 0);
 
-            // Vector3d is a value type, and this call's result is not kept, so vecX and vecY stay
-            // as the unit X and Y axes for the corner steps below.
-            vecX.RotateBy(dat.m_Rotate, VECTOR_Z);
-            vecY.RotateBy(dat.m_Rotate, VECTOR_Z);
+            // RotateBy returns the turned vector, so the corner steps below follow the box rotation.
+            vecX = vecX.RotateBy(dat.m_Rotate, VECTOR_Z);
+            vecY = vecY.RotateBy(dat.m_Rotate, VECTOR_Z);
             // m_Align says where m_BasePoint sits on the box. Each case steps back from the base
             // point to the bottom-left corner. Any alignment not listed falls into default, which
             // gives the same result as MiddleCenter.
