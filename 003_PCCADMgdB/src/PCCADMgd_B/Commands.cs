@@ -536,8 +536,8 @@ namespace PCCADMgd_B
         }
 
         /// <summary>
-        /// Takes only (app-folder project-folder); a third argument is never read, so myarg stays
-        /// empty and the "edps" call never carries an extra argument.
+        /// Takes (app-folder project-folder [extra]); runs the helper with "edps" and returns the
+        /// value of Edps_Result.dat's key=value.
         /// </summary>
         [LispFunction("LSP_Edps")]
         public object LSP_Edps(ResultBuffer args)
@@ -558,6 +558,8 @@ namespace PCCADMgd_B
                             myapp = tv.Value.ToString();
                         else if (i == 1)
                             mypath = tv.Value.ToString();
+                        else if (i == 2)
+                            myarg = tv.Value.ToString();
                     }
                     i++;
                 }
