@@ -1,10 +1,15 @@
 // Stand-in for the suite's helper program, started by the 003 plug-in as
 // `PCCADResComm.exe <verb> "<project-folder>" ["<arg>"]`; the plug-in then reads
-// <project-folder>\<Verb>_Result.dat. Verbs efc and edps write that file from their arguments,
+// <project-folder>\<Verb>_Result.dat. Verb res shows the resource picker (the 005 control
+// CommResControl) on the project folder, the optional argument naming the active property; on the
+// user's choice it writes CommRes_Result.dat: 2 and the full-row result when a whole row was
+// chosen, else 1 and the cell result. Verbs efc and edps write that file from their arguments,
 // dts_export and dts_import write nothing the caller reads.
 using System;
 using System.IO;
 using System.Text;
+using System.Windows.Forms;
+using ZalvaVio;
 
 namespace PCCADResComm
 {
@@ -22,6 +27,8 @@ namespace PCCADResComm
             string arg = args.Length > 2 ? args[2] : "";
             switch (args[0])
             {
+                case "res":
+                    return ShowPicker(folder, arg);
                 case "efc":
                     // Status 1: the payload is returned whole.
                     Write(folder, "Efc_Result.dat", "1\n" + (arg.Length > 0 ? arg : Path.GetFileName(folder)) + "\n");
@@ -36,6 +43,27 @@ namespace PCCADResComm
             }
             Console.Error.WriteLine("unknown verb " + args[0]);
             return 2;
+        }
+
+        static int ShowPicker(string folder, string property)
+        {
+            Application.EnableVisualStyles();
+            Form form = new Form { Text = "资源调用", Width = 1200, Height = 700 };
+            CommResControl picker = new CommResControl { Dock = DockStyle.Fill };
+            form.Controls.Add(picker);
+            picker.Path = folder;
+            picker.ActiveDFName = property;
+            picker.DataSelected += (s, e) =>
+            {
+                if (picker.ResFullRowSelected)
+                    Write(folder, "CommRes_Result.dat", "2\n" + picker.ResFullRowResult + "\n");
+                else
+                    Write(folder, "CommRes_Result.dat", "1\n" + picker.ResCellResult + "\n");
+                form.Close();
+            };
+            form.Load += (s, e) => picker.InitControl();
+            Application.Run(form);
+            return 0;
         }
 
         /// <summary>Result files are read back in the system code page.</summary>

@@ -1,0 +1,41 @@
+/*
+ * Stand-in for the "Microsoft Access Driver (*.mdb, *.accdb)" ODBC driver: an .mdb file here is
+ * an SQLite database. SQLDriverConnect rewrites Dbq= to Database= (with '/' for '\' in the
+ * path) and hands on to the SQLite ODBC driver, which this library is linked against, so the
+ * driver manager finds every other SQL* function through it.
+ * Build: build.sh (links it with an rpath to the SQLite driver's folder).
+ */
+#define _GNU_SOURCE
+#include <dlfcn.h>
+#include <string.h>
+#include <strings.h>
+#include <sql.h>
+#include <sqlext.h>
+
+typedef SQLRETURN (*connect_fn)(SQLHDBC, SQLHWND, SQLCHAR *, SQLSMALLINT, SQLCHAR *, SQLSMALLINT, SQLSMALLINT *, SQLUSMALLINT);
+
+SQLRETURN SQLDriverConnect(SQLHDBC hdbc, SQLHWND hwnd, SQLCHAR *in, SQLSMALLINT inLen,
+                           SQLCHAR *out, SQLSMALLINT outMax, SQLSMALLINT *outLen, SQLUSMALLINT completion)
+{
+    char conn[4096] = "";
+    size_t n = inLen == SQL_NTS ? strlen((char *)in) : (size_t)inLen;
+    const char *p = (const char *)in, *end = p + n;
+    while (p < end && strlen(conn) < sizeof conn - 64) {
+        const char *semi = memchr(p, ';', end - p);
+        size_t len = semi ? (size_t)(semi - p) : (size_t)(end - p);
+        if (len > 4 && strncasecmp(p, "Dbq=", 4) == 0) {
+            strcat(conn, "Database=");
+            size_t at = strlen(conn);
+            for (size_t i = 4; i < len && at < sizeof conn - 2; i++)
+                conn[at++] = p[i] == '\\' ? '/' : p[i];
+            conn[at] = 0;
+            strcat(conn, ";");
+        } else if (len > 0 && len < sizeof conn - strlen(conn) - 2) {
+            strncat(conn, p, len);
+            strcat(conn, ";");
+        }
+        p += len + 1;
+    }
+    connect_fn next = (connect_fn)dlsym(RTLD_NEXT, "SQLDriverConnect");
+    return next(hdbc, hwnd, (SQLCHAR *)conn, SQL_NTS, out, outMax, outLen, SQL_DRIVER_NOPROMPT);
+}
