@@ -39,3 +39,20 @@ SQLRETURN SQLDriverConnect(SQLHDBC hdbc, SQLHWND hwnd, SQLCHAR *in, SQLSMALLINT 
     connect_fn next = (connect_fn)dlsym(RTLD_NEXT, "SQLDriverConnect");
     return next(hdbc, hwnd, (SQLCHAR *)conn, SQL_NTS, out, outMax, outLen, SQL_DRIVER_NOPROMPT);
 }
+
+typedef SQLRETURN (*attribute_fn)(SQLHSTMT, SQLUSMALLINT, SQLUSMALLINT, SQLPOINTER, SQLSMALLINT, SQLSMALLINT *, SQLLEN *);
+typedef SQLRETURN (*describe_fn)(SQLHSTMT, SQLUSMALLINT, SQLCHAR *, SQLSMALLINT, SQLSMALLINT *, SQLSMALLINT *, SQLULEN *, SQLSMALLINT *, SQLSMALLINT *);
+
+SQLRETURN SQLColAttribute(SQLHSTMT stmt, SQLUSMALLINT column, SQLUSMALLINT field, SQLPOINTER text,
+                          SQLSMALLINT textMax, SQLSMALLINT *textLen, SQLLEN *number)
+{
+    if (field == SQL_DESC_CONCISE_TYPE && number) {
+        SQLSMALLINT type = 0;
+        describe_fn describe = (describe_fn)dlsym(RTLD_NEXT, "SQLDescribeCol");
+        SQLRETURN ret = describe(stmt, column, NULL, 0, NULL, &type, NULL, NULL, NULL);
+        *number = type;
+        return ret;
+    }
+    attribute_fn next = (attribute_fn)dlsym(RTLD_NEXT, "SQLColAttribute");
+    return next(stmt, column, field, text, textMax, textLen, number);
+}
