@@ -59,7 +59,7 @@ namespace BribeTec
         public  void WriteLogforCreateBOMtoOracle(string sLog) //写入生成BOM到Oracle日志
         {
             string AppPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            int indexpoint = AppPath.LastIndexOf("\\");
+            int indexpoint = AppPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             string MainPath =  AppPath.Substring(0, indexpoint);
             string sOut = string.Format("{0:yyyy/MM/dd hh:mm:ss} {1}", DateTime.Now, sLog);
             string sLogFile = MainPath + @"\" + "Table\\" + "THCADOraBill.log";
@@ -1266,7 +1266,7 @@ namespace BribeTec
                 }
                 UtilModel.IniFile ini = new UtilModel.IniFile();
                 string loginInitsInifileString = System.IO.Path.GetDirectoryName(sConfigfile);
-                string sLogIniFilePath = loginInitsInifileString.Substring(0, loginInitsInifileString.LastIndexOf('\\')) + "\\2010\\THCADOraQualityConfig.ini";
+                string sLogIniFilePath = loginInitsInifileString.Substring(0, loginInitsInifileString.LastIndexOf(System.IO.Path.DirectorySeparatorChar)) + "\\2010\\THCADOraQualityConfig.ini";
                 ini.FileName = sLogIniFilePath;
                 string tmpLogUserString = ini.ReadString("OracleQuerySetting1", "LogUser", "");
                 string tmpLogPassString = ini.ReadString("OracleQuerySetting1", "LogPass", "");

@@ -73,12 +73,28 @@ namespace Oracle.ManagedDataAccess.Client
         internal readonly OdbcCommand Odbc;
         OracleTransaction m_Transaction;
 
-        public OracleCommand(string commandText, OracleConnection connection) { Odbc = new OdbcCommand(commandText, connection.Odbc); }
-        public string CommandText { get { return Odbc.CommandText; } set { Odbc.CommandText = value; } }
+        public OracleCommand(string commandText, OracleConnection connection)
+        {
+            Odbc = new OdbcCommand("", connection.Odbc);
+            CommandText = commandText;
+            Parameters = new OracleParameterCollection(Odbc);
+        }
+
+        public OracleParameterCollection Parameters { get; }
+
+        /// <summary>Oracle's :name markers become ODBC's ? markers, bound in the order added.</summary>
+        public string CommandText { get { return Odbc.CommandText; } set { Odbc.CommandText = Regex.Replace(value, @"(?<![\w':]):\w+", "?"); } }
         public OracleTransaction Transaction { get { return m_Transaction; } set { m_Transaction = value; Odbc.Transaction = value.Odbc; } }
         public int ExecuteNonQuery() { return Odbc.ExecuteNonQuery(); }
         public OracleDataReader ExecuteReader() { return new OracleDataReader(Odbc.ExecuteReader()); }
         public void Dispose() { Odbc.Dispose(); }
+    }
+
+    public class OracleParameterCollection
+    {
+        readonly OdbcCommand m_Command;
+        internal OracleParameterCollection(OdbcCommand command) { m_Command = command; }
+        public void Add(string name, object value) { m_Command.Parameters.AddWithValue(name, value); }
     }
 
     public class OracleDataAdapter
