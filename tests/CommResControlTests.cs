@@ -176,5 +176,29 @@ namespace Tests
             Get<TreeView>("trvTree").SelectedNode = Node("螺栓");
             Assert.Equal(4, Grid.Data.Rows.Count);
         }
+
+        [Fact]
+        public void RefreshesShowsOrHidesPanelsAndOffersTheResourcesFilters()
+        {
+            Open();
+            Get<CheckBox>("chkTree").Checked = false;
+            Get<CheckBox>("chkPicture").Checked = true;
+            Assert.True(Get<SplitContainer>("sptCont1").Panel1Collapsed);
+            Assert.False(Get<SplitContainer>("sptCont2").Panel2Collapsed);
+
+            Get<TreeView>("trvTree").SelectedNode = Node("螺栓");
+            PickerData.Run(PickerData.Access(m_Dir + "/Parts.mdb"), "INSERT INTO Bolt VALUES ('M16', '螺栓', 16, NULL)");
+            Button refresh = (Button)typeof(ResDataControl).GetField("btnRefresh", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Grid);
+            typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(refresh, new object[] { EventArgs.Empty });
+            Assert.Equal(5, Grid.Data.Rows.Count);
+
+            using (dlgDataResFilter dlg = new dlgDataResFilter { m_ResId = 3, m_Connect = PickerData.Access(m_Dir + "/FenviNia.mdb") })
+            {
+                dlg.Show();
+                ((Button)dlg.AcceptButton).PerformClick();
+                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                Assert.Equal(1, dlg.m_FilterId);
+            }
+        }
     }
 }
