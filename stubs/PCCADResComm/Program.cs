@@ -7,6 +7,7 @@
 // dts_export and dts_import write nothing the caller reads.
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using ZalvaVio;
@@ -18,6 +19,14 @@ namespace PCCADResComm
         [STAThread]
         static int Main(string[] args)
         {
+            // Started as <app-folder>\PCCADResComm.exe, Mono takes the folder above as the
+            // application base: the libraries beside the program are looked up here.
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string dir = Path.GetDirectoryName(typeof(Program).Assembly.Location.Replace('\\', '/'));
+                string file = Path.Combine(dir, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
             if (args.Length < 2 || !Directory.Exists(args[1]))
             {
                 Console.Error.WriteLine("usage: PCCADResComm <res|efc|dts_export|dts_import|edps> <project-folder> [arg]");
