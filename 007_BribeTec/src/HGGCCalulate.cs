@@ -91,6 +91,25 @@ namespace BribeTec
             return data;
         }
 
+        /// <summary>
+        /// The first row of sTable whose sKey equals sValue, with the fields sFields; null with the
+        /// message when there is none or the query fails.
+        /// </summary>
+        protected DataRow FindRow(string sFields, string sTable, string sKey, string sValue, ref string sErrorMessage)
+        {
+            try
+            {
+                DataTable data = Select(string.Format("select {0} from {1} where {2} = :v", sFields, sTable, sKey), sValue);
+                if (data.Rows.Count > 0) return data.Rows[0];
+                sErrorMessage = string.Format("{0}中未找到{1}={2}", sTable, sKey, sValue);
+            }
+            catch (Exception ex)
+            {
+                sErrorMessage = ex.Message;
+            }
+            return null;
+        }
+
         /// <summary>The material code whose DM code prefix GetDMGen looks up.</summary>
         public void SetCLCode(string sCLCode)
         {
@@ -108,17 +127,11 @@ namespace BribeTec
             string sKey = m_Ini.ReadString("TargetTable1", "Keyfield", "");
             string sField = m_Ini.ReadString("TargetTable1", "DMField", "");
             if (sTable.Length == 0 || sKey.Length == 0 || sField.Length == 0) return 1;
-            try
-            {
-                DataTable data = Select(string.Format("select {0} from {1} where {2} = :v", sField, sTable, sKey), m_CLCode);
-                if (data.Rows.Count == 0) return 1;
-                sDMGen = data.Rows[0][0].ToString();
-                return 0;
-            }
-            catch (Exception)
-            {
-                return 1;
-            }
+            string sError = "";
+            DataRow row = FindRow(sField, sTable, sKey, m_CLCode, ref sError);
+            if (row == null) return 1;
+            sDMGen = row[0].ToString();
+            return 0;
         }
     }
 
@@ -174,28 +187,16 @@ namespace BribeTec
                 sErrorMessage = string.Format("表格中没有关键字段{0}的列", sKey);
                 return 1;
             }
-            try
+            DataRow row = FindRow(string.Join(",", ayField), m_TableName, sKey, sValue, ref sErrorMessage);
+            if (row == null) return 1;
+            m_ayCellResultName = new List<string>();
+            m_ayCellResultValue = new List<string>();
+            for (int i = 0; i < ayField.Length && i < ayTitle.Length; i++)
             {
-                DataTable data = Select(string.Format("select {0} from {1} where {2} = :v", string.Join(",", ayField), m_TableName, sKey), sValue);
-                if (data.Rows.Count == 0)
-                {
-                    sErrorMessage = string.Format("{0}中未找到{1}={2}", m_TableName, sKey, sValue);
-                    return 1;
-                }
-                m_ayCellResultName = new List<string>();
-                m_ayCellResultValue = new List<string>();
-                for (int i = 0; i < ayField.Length && i < ayTitle.Length; i++)
-                {
-                    m_ayCellResultName.Add(ayTitle[i].Trim());
-                    m_ayCellResultValue.Add(data.Rows[0][i].ToString());
-                }
-                return 0;
+                m_ayCellResultName.Add(ayTitle[i].Trim());
+                m_ayCellResultValue.Add(row[i].ToString());
             }
-            catch (Exception ex)
-            {
-                sErrorMessage = ex.Message;
-                return 1;
-            }
+            return 0;
         }
 
         /// <summary>
@@ -218,25 +219,13 @@ namespace BribeTec
             }
             string[] fields = new string[ayField.Count];
             ayField.CopyTo(fields, 0);
-            try
-            {
-                DataTable data = Select(string.Format("select {0} from {1} where {2} = :v", string.Join(",", fields), m_TableName, fields[iField]), GridValue(sActive));
-                if (data.Rows.Count == 0)
-                {
-                    sErrorMessage = string.Format("{0}中未找到{1}={2}", m_TableName, fields[iField], GridValue(sActive));
-                    return 1;
-                }
-                m_ayCellResultName = ayTitle;
-                m_ayCellResultValue = new List<string>();
-                for (int i = 0; i < fields.Length; i++)
-                    m_ayCellResultValue.Add(data.Rows[0][i].ToString());
-                return 0;
-            }
-            catch (Exception ex)
-            {
-                sErrorMessage = ex.Message;
-                return 1;
-            }
+            DataRow row = FindRow(string.Join(",", fields), m_TableName, fields[iField], GridValue(sActive), ref sErrorMessage);
+            if (row == null) return 1;
+            m_ayCellResultName = ayTitle;
+            m_ayCellResultValue = new List<string>();
+            for (int i = 0; i < fields.Length; i++)
+                m_ayCellResultValue.Add(row[i].ToString());
+            return 0;
         }
     }
 }

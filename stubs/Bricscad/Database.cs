@@ -51,7 +51,6 @@ namespace Teigha.DatabaseServices
         internal ObjectId(DBObject obj) { Object = obj; }
         public static ObjectId Null { get { return new ObjectId(); } }
         public bool IsNull { get { return Object == null; } }
-        public bool IsErased { get { return Object != null && Object.IsErased; } }
         public Handle Handle { get { return Object == null ? new Handle(0) : Object.Handle; } }
         public static bool operator ==(ObjectId a, ObjectId b) { return a.Object == b.Object; }
         public static bool operator !=(ObjectId a, ObjectId b) { return a.Object != b.Object; }
@@ -130,7 +129,6 @@ namespace Teigha.DatabaseServices
     {
         Point3d[] m_Points = new Point3d[4];
         public void SetPointAt(short index, Point3d value) { m_Points[index] = value; }
-        public Point3d GetPointAt(short index) { return m_Points[index]; }
         internal override void Move(Vector3d d) { m_Points = m_Points.Select(p => p + d).ToArray(); }
         public override string ToString() { return "solid " + string.Join(" ", m_Points.Select(P)); }
     }
@@ -210,7 +208,7 @@ namespace Teigha.DatabaseServices
         /// <summary>The ids of the entities that are not erased, in drawing order.</summary>
         public IEnumerator GetEnumerator()
         {
-            return m_Entities.Where(e => !e.IsErased).Select(e => e.ObjectId).ToList().GetEnumerator();
+            return Entities.Select(e => e.ObjectId).ToList().GetEnumerator();
         }
 
         internal IEnumerable<Entity> Entities { get { return m_Entities.Where(e => !e.IsErased); } }

@@ -47,7 +47,7 @@ namespace Bricscad.ApplicationServices
 
 namespace Bricscad.EditorInput
 {
-    public enum PromptStatus { None, OK, Cancel, Error, Keyword }
+    public enum PromptStatus { None, OK, Cancel, Error }
 
     public class PromptOptions
     {
@@ -78,7 +78,6 @@ namespace Bricscad.EditorInput
     public class PromptResult
     {
         public PromptStatus Status { get; internal set; }
-        public string StringResult { get; internal set; }
     }
 
     public class PromptPointResult : PromptResult { public Point3d Value { get; internal set; } }
@@ -161,14 +160,21 @@ namespace Bricscad.EditorInput
             return line == null ? PromptStatus.Cancel : parsed ? PromptStatus.OK : PromptStatus.Error;
         }
 
-        static bool TryNumber(string s, out double d) { return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d); }
+        /// <summary>Reads a number.</summary>
+        static PromptDoubleResult ReadNumber(PromptOptions options)
+        {
+            string line = Read(options);
+            double d = 0;
+            bool ok = line != null && double.TryParse(line, NumberStyles.Float, CultureInfo.InvariantCulture, out d);
+            return new PromptDoubleResult { Status = Status(line, ok), Value = d };
+        }
 
         /// <summary>Reads a point as x,y[,z].</summary>
         public PromptPointResult GetPoint(PromptPointOptions options)
         {
             PromptingForPoint?.Invoke(this, new PromptPointOptionsEventArgs(options));
             string line = Read(options);
-            PromptPointResult r = new PromptPointResult { StringResult = line };
+            PromptPointResult r = new PromptPointResult();
             bool ok = false;
             try
             {
@@ -183,23 +189,15 @@ namespace Bricscad.EditorInput
         /// <summary>Reads a distance as a number.</summary>
         public PromptDoubleResult GetDistance(PromptDistanceOptions options)
         {
-            string line = Read(options);
-            double d = 0;
-            PromptDoubleResult r = new PromptDoubleResult { StringResult = line };
-            r.Status = Status(line, line != null && TryNumber(line, out d));
-            r.Value = d;
-            return r;
+            return ReadNumber(options);
         }
 
         /// <summary>Reads an angle in degrees and gives it in radians.</summary>
         public PromptDoubleResult GetAngle(PromptAngleOptions options)
         {
             PromptingForAngle?.Invoke(this, new PromptAngleOptionsEventArgs(options));
-            string line = Read(options);
-            double d = 0;
-            PromptDoubleResult r = new PromptDoubleResult { StringResult = line };
-            r.Status = Status(line, line != null && TryNumber(line, out d));
-            r.Value = d * Math.PI / 180;
+            PromptDoubleResult r = ReadNumber(options);
+            r.Value = r.Value * Math.PI / 180;
             PromptedForAngle?.Invoke(this, new PromptDoubleResultEventArgs(r));
             return r;
         }
@@ -210,14 +208,14 @@ namespace Bricscad.EditorInput
             string line = Read(options);
             int i = 0;
             bool ok = line != null && int.TryParse(line, out i) && i >= options.LowerLimit && i <= options.UpperLimit;
-            return new PromptIntegerResult { StringResult = line, Status = Status(line, ok), Value = ok ? i : 0 };
+            return new PromptIntegerResult { Status = Status(line, ok), Value = ok ? i : 0 };
         }
 
         /// <summary>Reads an entity of the active drawing's model space by its handle.</summary>
         public PromptEntityResult GetEntity(PromptEntityOptions options)
         {
             string line = Read(options);
-            PromptEntityResult r = new PromptEntityResult { StringResult = line, ObjectId = ObjectId.Null };
+            PromptEntityResult r = new PromptEntityResult { ObjectId = ObjectId.Null };
             if (line != null)
             {
                 foreach (ObjectId id in m_Document.Database.ModelSpace)
