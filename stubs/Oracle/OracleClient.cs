@@ -50,7 +50,7 @@ namespace Oracle.ManagedDataAccess.Client
         public void Open()
         {
             Odbc.Open();
-            using (OdbcCommand mode = new OdbcCommand("SET sql_mode='ORACLE'", Odbc))
+            using (OdbcCommand mode = new OdbcCommand("SET sql_mode='ORACLE,STRICT_TRANS_TABLES'", Odbc))
                 mode.ExecuteNonQuery();
         }
 

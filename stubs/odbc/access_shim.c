@@ -1,8 +1,9 @@
 /*
  * Stand-in for the "Microsoft Access Driver (*.mdb, *.accdb)" ODBC driver: an .mdb file here is
  * an SQLite database. SQLDriverConnect rewrites Dbq= to Database= (with '/' for '\' in the
- * path) and hands on to the SQLite ODBC driver, which this library is linked against, so the
- * driver manager finds every other SQL* function through it.
+ * path), adds NoCreat=1 so that a missing file fails to connect as with Access, and hands on
+ * to the SQLite ODBC driver, which this library is linked against, so the driver manager
+ * finds every other SQL* function through it.
  * Build: build.sh (links it with an rpath to the SQLite driver's folder).
  */
 #define _GNU_SOURCE
@@ -26,10 +27,10 @@ SQLRETURN SQLDriverConnect(SQLHDBC hdbc, SQLHWND hwnd, SQLCHAR *in, SQLSMALLINT 
         if (len > 4 && strncasecmp(p, "Dbq=", 4) == 0) {
             strcat(conn, "Database=");
             size_t at = strlen(conn);
-            for (size_t i = 4; i < len && at < sizeof conn - 2; i++)
+            for (size_t i = 4; i < len && at < sizeof conn - 16; i++)
                 conn[at++] = p[i] == '\\' ? '/' : p[i];
             conn[at] = 0;
-            strcat(conn, ";");
+            strcat(conn, ";NoCreat=1;");
         } else if (len > 0 && len < sizeof conn - strlen(conn) - 2) {
             strncat(conn, p, len);
             strcat(conn, ";");
