@@ -61,7 +61,7 @@ namespace Tests
         static string Mdb(string sql)
         {
             string mdb = Path.Combine(Table, "Temp.mdb");
-            File.Delete(mdb);
+            File.WriteAllBytes(mdb, new byte[0]);
             PickerData.Run(PickerData.Access(mdb), sql);
             return mdb;
         }

@@ -36,6 +36,8 @@ namespace Tests
         {
             string dir = Drawing.TempDir();
             string parts = Path.Combine(dir, "Parts.mdb");
+            File.WriteAllBytes(parts, new byte[0]);
+            File.WriteAllBytes(Path.Combine(dir, "FenviNia.mdb"), new byte[0]);
             Run(Access(parts), "CREATE TABLE Bolt (Code TEXT, Name TEXT, Size INTEGER, Picture BLOB);\n" +
                 "INSERT INTO Bolt VALUES ('M6', '螺栓', 6, NULL), ('M8', '螺栓', 8, NULL), ('M10', '螺栓', 10, NULL), ('M12', '螺栓', 12, NULL);\n" +
                 "CREATE TABLE Nut (Code TEXT, Size INTEGER);\nINSERT INTO Nut VALUES ('N8', 8), ('N6', 6)");
