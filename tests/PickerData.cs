@@ -35,14 +35,14 @@ namespace Tests
         public static string Make()
         {
             string dir = Drawing.TempDir();
-            string parts = Path.Combine(dir, "Parts.mdb");
+            string parts = Path.Combine(dir, "Parts.mdb"), configFile = Path.Combine(dir, "FenviNia.mdb");
             File.WriteAllBytes(parts, new byte[0]);
-            File.WriteAllBytes(Path.Combine(dir, "FenviNia.mdb"), new byte[0]);
+            File.WriteAllBytes(configFile, new byte[0]);
             Run(Access(parts), "CREATE TABLE Bolt (Code TEXT, Name TEXT, Size INTEGER, Picture BLOB);\n" +
                 "INSERT INTO Bolt VALUES ('M6', '螺栓', 6, NULL), ('M8', '螺栓', 8, NULL), ('M10', '螺栓', 10, NULL), ('M12', '螺栓', 12, NULL);\n" +
                 "CREATE TABLE Nut (Code TEXT, Size INTEGER);\nINSERT INTO Nut VALUES ('N8', 8), ('N6', 6)");
             Run(Access(parts), "UPDATE Bolt SET Picture = ? WHERE Code = 'M10'", Png);
-            string config = Access(Path.Combine(dir, "FenviNia.mdb"));
+            string config = Access(configFile);
             string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenviNia.sql"));
             Run(config, schema.Substring(schema.IndexOf("CREATE")));
             Run(config, "INSERT INTO ResTree VALUES (1, 0, '标准件库', 0, 1), (2, 1, '紧固件', 1, 1), (3, 2, '螺栓', 2, 1)," +
