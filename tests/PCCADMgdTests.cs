@@ -59,7 +59,7 @@ namespace Tests
             Assert.Equal("(\"-1\")", Lisp(m_Commands.LSP_CommRes, ScriptApp("3\nx\n"), m_Proj));
             File.Delete(Path.Combine(m_Proj, "CommRes_Result.dat"));
             string app = ScriptApp(null);
-            Assert.Equal("(\"-2\")", Lisp(m_Commands.LSP_CommRes, app, m_Proj, "say \"hi\""));
+            Assert.Equal("(\"-2\")", Lisp(m_Commands.LSP_CommRes, app, m_Proj + "\\", "say \"hi\""));
             Assert.Equal("say \"hi\"", File.ReadAllText(Path.Combine(app, "arg.txt")));
         }
 
@@ -78,10 +78,10 @@ namespace Tests
         public void OtherVerbsReadTheHelpersResults()
         {
             Drawing.Open();
-            Assert.Equal("(\"1\" \"Bolt M8\")", Lisp(m_Commands.LSP_THEfc, StandIn, m_Proj, "Bolt M8"));
-            Assert.Equal("5100", Lisp(m_Commands.LSP_DtsExport, StandIn, m_Proj));
-            Assert.Equal("5100", Lisp(m_Commands.LSP_DtsImport, StandIn, m_Proj, "Code,Name"));
-            Assert.Equal("(5100 \"value\")", Lisp(m_Commands.LSP_Edps, StandIn, m_Proj, "value"));
+            Assert.Equal("(\"1\" \"Bolt M8\")", Lisp(m_Commands.LSP_THEfc, StandIn, m_Proj + "\\", "Bolt M8"));
+            Assert.Equal("5100", Lisp(m_Commands.LSP_DtsExport, StandIn, m_Proj + "\\"));
+            Assert.Equal("5100", Lisp(m_Commands.LSP_DtsImport, StandIn, m_Proj + "\\", "Code,Name"));
+            Assert.Equal("(5100 \"value\")", Lisp(m_Commands.LSP_Edps, StandIn, m_Proj + "\\", "value"));
             Assert.Equal("(5100 \"\")", Lisp(m_Commands.LSP_Edps, ScriptApp(null), Drawing.TempDir()));
         }
 

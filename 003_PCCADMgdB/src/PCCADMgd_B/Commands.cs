@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using Teigha.DatabaseServices;
 using Teigha.Runtime;
 using BApp = Bricscad.ApplicationServices.Application;
@@ -71,6 +72,17 @@ namespace PCCADMgd_B
         }
 
         /// <summary>
+        /// Quotes one argument of the helper's command line so that it arrives unchanged: quotes
+        /// are backslash-escaped, and backslashes before a quote or the closing quote are doubled,
+        /// so a folder ending in a backslash does not escape its closing quote.
+        /// </summary>
+        static string QuoteArgument(string arg)
+        {
+            return "\"" + Regex.Replace(arg, "(\\\\*)(\"|\\z)",
+                m => m.Groups[1].Value + m.Groups[1].Value + (m.Groups[2].Length > 0 ? "\\\"" : "")) + "\"";
+        }
+
+        /// <summary>
         /// Expects (app-folder project-folder [extra]) as strings; runs PCCADResComm.exe with "res"
         /// and returns the lines of CommRes_Result.dat as a list of strings.
         /// </summary>
@@ -123,13 +135,12 @@ namespace PCCADMgd_B
             string cmdline;
             if (myarg.Length == 0)
             {
-                cmdline = string.Format("res \"{0}\"", mypath);
+                cmdline = string.Format("res {0}", QuoteArgument(mypath));
             }
             else
             {
-                // Embedded double quotes are backslash-escaped so the extra argument stays a
-                // single quoted token on the command line.
-                cmdline = string.Format("res \"{0}\" \"{1}\"", mypath, myarg.Replace("\"", "\\\""));
+                // Each argument is quoted by QuoteArgument, so it stays a single token.
+                cmdline = string.Format("res {0} {1}", QuoteArgument(mypath), QuoteArgument(myarg));
             }
 
             // Checked after the command line is built, but before anything is started.
@@ -142,13 +153,15 @@ namespace PCCADMgd_B
             //启动进程
             try
             {
-                Process p = new Process();
-                p.StartInfo.FileName = myapppath;
-                p.StartInfo.Arguments = cmdline;
-                p.Start();
-                // Blocks the CAD thread until the helper exits; there is no timeout, so a hung
-                // helper freezes the session.
-                p.WaitForExit();
+                using (Process p = new Process())
+                {
+                    p.StartInfo.FileName = myapppath;
+                    p.StartInfo.Arguments = cmdline;
+                    p.Start();
+                    // Blocks the CAD thread until the helper exits; there is no timeout, so a hung
+                    // helper freezes the session.
+                    p.WaitForExit();
+                }
             }catch(System.Exception e){
                 atool.currentEditor.WriteMessage("运行错误:"+e.Message);
                return new TypedValue((int)LispDataType.ShortInteger, AcadTool.RTNONE);
@@ -277,11 +290,11 @@ namespace PCCADMgd_B
             string cmdline;
             if (myarg.Length == 0)
             {
-                cmdline = string.Format("efc \"{0}\"", mypath);
+                cmdline = string.Format("efc {0}", QuoteArgument(mypath));
             }
             else
             {
-                cmdline = string.Format("efc \"{0}\" \"{1}\"", mypath, myarg.Replace("\"", "\\\""));
+                cmdline = string.Format("efc {0} {1}", QuoteArgument(mypath), QuoteArgument(myarg));
             }
 
             if (!File.Exists(myapppath))
@@ -293,11 +306,13 @@ namespace PCCADMgd_B
             //启动进程
             try
             {
-                Process p = new Process();
-                p.StartInfo.FileName = myapppath;
-                p.StartInfo.Arguments = cmdline;
-                p.Start();
-                p.WaitForExit();
+                using (Process p = new Process())
+                {
+                    p.StartInfo.FileName = myapppath;
+                    p.StartInfo.Arguments = cmdline;
+                    p.Start();
+                    p.WaitForExit();
+                }
             }
             catch (System.Exception e)
             {
@@ -423,11 +438,11 @@ namespace PCCADMgd_B
             string cmdline;
             if (myarg.Length == 0)
             {
-                cmdline = string.Format("dts_export \"{0}\"", mypath);
+                cmdline = string.Format("dts_export {0}", QuoteArgument(mypath));
             }
             else
             {
-                cmdline = string.Format("dts_export \"{0}\" \"{1}\"", mypath, myarg.Replace("\"", "\\\""));
+                cmdline = string.Format("dts_export {0} {1}", QuoteArgument(mypath), QuoteArgument(myarg));
             }
 
             if (!File.Exists(myapppath))
@@ -439,11 +454,13 @@ namespace PCCADMgd_B
             //启动进程
             try
             {
-                Process p = new Process();
-                p.StartInfo.FileName = myapppath;
-                p.StartInfo.Arguments = cmdline;
-                p.Start();
-                p.WaitForExit();
+                using (Process p = new Process())
+                {
+                    p.StartInfo.FileName = myapppath;
+                    p.StartInfo.Arguments = cmdline;
+                    p.Start();
+                    p.WaitForExit();
+                }
             }
             catch (System.Exception e)
             {
@@ -508,7 +525,7 @@ namespace PCCADMgd_B
                 atool.currentEditor.WriteMessage("未指定表列名称\n");
                 return new TypedValue((int)LispDataType.ShortInteger, AcadTool.RTNONE);
             }
-            string cmdline = string.Format("dts_import \"{0}\" \"{1}\"", mypath,myarg.Replace("\"", "\\\""));
+            string cmdline = string.Format("dts_import {0} {1}", QuoteArgument(mypath), QuoteArgument(myarg));
 
             if (!File.Exists(myapppath))
             {
@@ -519,11 +536,13 @@ namespace PCCADMgd_B
             //启动进程
             try
             {
-                Process p = new Process();
-                p.StartInfo.FileName = myapppath;
-                p.StartInfo.Arguments = cmdline;
-                p.Start();
-                p.WaitForExit();
+                using (Process p = new Process())
+                {
+                    p.StartInfo.FileName = myapppath;
+                    p.StartInfo.Arguments = cmdline;
+                    p.Start();
+                    p.WaitForExit();
+                }
             }
             catch (System.Exception e)
             {
@@ -587,11 +606,11 @@ namespace PCCADMgd_B
             string cmdline;
             if (myarg.Length == 0)
             {
-                cmdline = string.Format("edps \"{0}\"", mypath);
+                cmdline = string.Format("edps {0}", QuoteArgument(mypath));
             }
             else
             {
-                cmdline = string.Format("edps \"{0}\" \"{1}\"", mypath, myarg);
+                cmdline = string.Format("edps {0} {1}", QuoteArgument(mypath), QuoteArgument(myarg));
             }
 
 
@@ -604,11 +623,13 @@ namespace PCCADMgd_B
             //启动进程
             try
             {
-                Process p = new Process();
-                p.StartInfo.FileName = myapppath;
-                p.StartInfo.Arguments = cmdline;
-                p.Start();
-                p.WaitForExit();
+                using (Process p = new Process())
+                {
+                    p.StartInfo.FileName = myapppath;
+                    p.StartInfo.Arguments = cmdline;
+                    p.Start();
+                    p.WaitForExit();
+                }
             }
             catch (System.Exception e)
             {

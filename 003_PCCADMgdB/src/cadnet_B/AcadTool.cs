@@ -62,10 +62,7 @@ namespace cadnet_B
         public static int RTDXF0 = 5020;    ///| Some DXF codes
         public static int RTT = 5021;    ///| T atom
         public static int RTRESBUF = 5023;    ///| End of result buffer
-        /// <summary>
-        /// Unlike its neighbours this value has four digits, not 50xx.
-        /// </summary>
-        public static int RTMODELESS = 502;    ///| Modeless operation
+        public static int RTMODELESS = 5027;    ///| Modeless operation
         public static int RTLONG_PTR = 5030;    ///| ActiveX object
         public static int RTNORM = 5100;    ///| Results normal
 
