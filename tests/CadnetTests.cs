@@ -72,7 +72,7 @@ namespace Tests
             Drawing.Open();
             var three = new CGeoEntity_DataSolid { m_edg = { new PointF(0, 0), new PointF(1, 0), new PointF(0, 1) } };
             var five = new CGeoEntity_DataSolid { m_edg = { new PointF(0, 0), new PointF(1, 0), new PointF(1, 1), new PointF(0, 1), new PointF(0, 2) } };
-            Assert.False(AcadTool.CreateEntity(three).IsNull);
+            Assert.Equal("solid 0,0,0 1,0,0 0,1,0 0,1,0", Drawing.Get<Solid>(AcadTool.CreateEntity(three)).ToString());
             Assert.True(AcadTool.CreateEntity(five).IsNull);
         }
 

@@ -397,7 +397,11 @@ namespace cadnet
             Database tmpDB = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database.Wblock(objIdColl, basePoint);
             if (tmpDB != null)
             {
-                retId = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database.Insert(sBlockName, tmpDB, true);
+                // The temporary database is no longer needed once it is inserted.
+                using (tmpDB)
+                {
+                    retId = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database.Insert(sBlockName, tmpDB, true);
+                }
 
                 if (!retId.IsNull)
                 {
@@ -819,7 +823,8 @@ namespace cadnet
         {
             ObjectId idTmp = ObjectId.Null;
             // A Solid holds three or four vertices. Any other count draws nothing and returns
-            // ObjectId.Null. With three points, the fourth vertex is left as it is set by default.
+            // ObjectId.Null. With three points, the fourth vertex repeats the third, so a triangle
+            // is drawn.
             if ((dat.m_edg.Count >= 3) && (dat.m_edg.Count <= 4))
             {
                 Solid s = new Solid();
@@ -827,6 +832,8 @@ namespace cadnet
                 {
                     s.SetPointAt((short)i, new Point3d(dat.m_edg[i].X, dat.m_edg[i].Y, 0));
                 }
+                if (dat.m_edg.Count == 3)
+                    s.SetPointAt(3, new Point3d(dat.m_edg[2].X, dat.m_edg[2].Y, 0));
                 idTmp = AcadTool.appendEntity(s);
             }
             return idTmp;
@@ -1068,7 +1075,7 @@ namespace cadnet
         public static int RTDXF0 = 5020;   // dxf group code表示“entity type”
         public static int RTT = 5021;   // T
         public static int RTRESBUF = 5023;   // 型態不確定的值
-        public static int RTMODELESS = 502;    // 在modeless dialog box中，按下按鈕的結果
+        public static int RTMODELESS = 5027;    // 在modeless dialog box中，按下按鈕的結果
         public static int RTLONG_PTR = 5030;//長整數定點
         public static int RTNORM = 5100;
 
