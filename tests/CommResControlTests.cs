@@ -50,6 +50,7 @@ namespace Tests
         {
             Open("规格");
             Assert.Equal(new[] { "标准件库" }, Get<TreeView>("trvTree").Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal("垫片", Node("垫圈").Parent.Text);
             Assert.Equal(new[] { "规格", "材料" }, Get<ComboBox>("cmbProp").Items.Cast<string>());
             Assert.Same(Node("螺栓"), Get<TreeView>("trvTree").SelectedNode);
             Assert.Equal("M10,M12", Column(Grid.Data, "Code"));
@@ -71,6 +72,8 @@ namespace Tests
             Assert.Equal("P1,P2", Column(ora, "Code"));
             Assert.Equal("1,2", Column(ora, "序号"));
             Assert.Equal("M10,M12", Column(m_Picker.GetComResDataFilter(3, 1, out error), "Code"));
+            PickerData.Run(PickerData.Access(m_Dir + "/FenviNia.mdb"), "UPDATE ResTablePrptys SET Fields = 'Select Code, Name from OraPart where Code <> ''P3''', OrderFields = 'Code desc' WHERE ResID = 6");
+            Assert.Equal("P2,P1", Column(m_Picker.GetComResData(6, out error), "Code"));
         }
 
         [Fact]
@@ -175,6 +178,10 @@ namespace Tests
             Assert.True(Grid.Enabled);
             Get<TreeView>("trvTree").SelectedNode = Node("螺栓");
             Assert.Equal(4, Grid.Data.Rows.Count);
+            PickerData.Run(PickerData.Access(m_Dir + "/FenviNia.mdb"), "DELETE FROM ResTablePrptys WHERE ResID = 3");
+            m_Picker.ActiveDFName = "规格";
+            Call("UpdateDFName", true);
+            Assert.False(Grid.Enabled);
         }
 
         [Fact]

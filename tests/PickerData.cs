@@ -46,7 +46,7 @@ namespace Tests
             string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenviNia.sql"));
             Run(config, schema.Substring(schema.IndexOf("CREATE")));
             Run(config, "INSERT INTO ResTree VALUES (1, 0, '标准件库', 0, 1), (2, 1, '紧固件', 1, 1), (3, 2, '螺栓', 2, 1)," +
-                " (4, 2, '螺母规格', 3, 2), (5, 2, 'M8 以上螺栓', 4, 3), (6, 1, 'Oracle零件', 2, 2);\n" +
+                " (4, 2, '螺母规格', 3, 2), (5, 2, 'M8 以上螺栓', 4, 3), (6, 1, 'Oracle零件', 2, 2), (7, 8, '垫圈', 2, 1), (8, 9, '垫片', 1, 1), (9, 1, '其他', 1, 3);\n" +
                 "INSERT INTO ResDBPrptys VALUES (2, '', 1, '" + parts + "', '', '', ''), (3, '', 3, 'pccad', 'tester', 'tester', '" + OracleHost + "');\n" +
                 "INSERT INTO ResTablePrptys VALUES (3, 2, 2, 0, 'Bolt', '', '*', 'Code', 'Picture', '')," +
                 " (4, 2, 3, 0, 'Nut', '', 'Select Code, Size from Nut', 'Size', '', '')," +

@@ -209,6 +209,7 @@ namespace ZalvaVio
             TreeNode nodeFather = null;
             TreeNode nodeNextSel = null;
             List<TreeNode> TreeNodeList = new List<TreeNode>();
+            List<KeyValuePair<int, TreeNode>> ayLateNode = new List<KeyValuePair<int, TreeNode>>();
             m_ayDataNode = new List<TreeNode>();
             try
             {
@@ -238,7 +239,8 @@ namespace ZalvaVio
                         {
                             nodeFather = null;
                             // The search runs backwards over nodes already created. A parent whose
-                            // own row sorts later is not found yet.
+                            // own row sorts later is not found yet: its child waits at the top level
+                            // and is moved under it once all rows are read.
                             for (int j = TreeNodeList.Count - 1; j >= 0; j--)
                             {
                                 if (Convert.ToInt32(TreeNodeList[j].Tag) == FatherID)
@@ -251,13 +253,25 @@ namespace ZalvaVio
                         if (nodeFather != null)
                             nodeFather.Nodes.Add(node);
                         else
+                        {
                             trvTree.Nodes.Add(node);
+                            ayLateNode.Add(new KeyValuePair<int, TreeNode>(FatherID, node));
+                        }
                     }
                     TreeNodeList.Add(node);
                     // Only types above 1 are kept as data nodes. These are the nodes that name
                     // search, property locating and double-click locating can reach.
                     if (iType > 1)
                         m_ayDataNode.Add(node);
+                }
+                foreach (KeyValuePair<int, TreeNode> late in ayLateNode)
+                {
+                    nodeFather = TreeNodeList.Find(n => Convert.ToInt32(n.Tag) == late.Key);
+                    if (nodeFather != null)
+                    {
+                        trvTree.Nodes.Remove(late.Value);
+                        nodeFather.Nodes.Add(late.Value);
+                    }
                 }
                 if (nodeNextSel != null)
                     nodeNextSel.Expand();
@@ -387,29 +401,42 @@ namespace ZalvaVio
         string ConvertOracleSqlString(string sOpen)
         {
             // Keeps the column list and caps the result at 20 rows using ROWNUM. Keywords are
-            // found case-sensitively, and the table part is everything after the first lower-case
-            // "from".
+            // found in any case, and the table part is everything after the first "from".
             string str = sOpen;
-            int index = str.IndexOf("from");
+            int index = str.IndexOf("from", StringComparison.OrdinalIgnoreCase);
             index += 4;
             string tName = str.Substring(index);
             tName = tName.Trim();
             str = str.Remove(index);
             str = str.Trim();
-            index = str.IndexOf("from");
+            index = str.IndexOf("from", StringComparison.OrdinalIgnoreCase);
             str = str.Remove(index);
-            // If lower-case "select" is absent, IndexOf returns -1, and -1 + 7 = 6 still skips a
-            // six-letter keyword such as "Select" at position 0.
-            index = str.IndexOf("select");
+            // Skips the six-letter keyword and the character after it.
+            index = str.IndexOf("select", StringComparison.OrdinalIgnoreCase);
             str = str.Substring(index + 7);
             str = str.Trim();
+            // An Order by stays last, and the query's own where condition joins the row cap.
+            string sCond = "", sOrder = "";
+            index = tName.IndexOf("order by", StringComparison.OrdinalIgnoreCase);
+            if (index >= 0)
+            {
+                sOrder = " " + tName.Substring(index);
+                tName = tName.Remove(index).Trim();
+            }
+            index = tName.IndexOf(" where ", StringComparison.OrdinalIgnoreCase);
+            if (index >= 0)
+            {
+                sCond = " and (" + tName.Substring(index + 7).Trim() + ")";
+                tName = tName.Remove(index).Trim();
+            }
             // Oracle does not accept a bare * next to another column, so it is qualified as
             // "Table.*".
             if (str == "*")  //全部记录
                 str = tName + "." + str;
-            // For example, "select a,b from T" becomes "select * from (select ROWNUM as 序号,a,b
-            // from T where ROWNUM<=20) table_alias WHERE table_alias.序号>=0".
-            return string.Format("select * from (select ROWNUM as 序号,{0} from {1} where ROWNUM<=20) table_alias WHERE table_alias.序号>=0", str, tName);
+            // For example, "select a,b from T where c=1 Order by a" becomes "select * from (select
+            // ROWNUM as 序号,a,b from T where ROWNUM<=20 and (c=1) Order by a) table_alias WHERE
+            // table_alias.序号>=0".
+            return string.Format("select * from (select ROWNUM as 序号,{0} from {1} where ROWNUM<=20{2}{3}) table_alias WHERE table_alias.序号>=0", str, tName, sCond, sOrder);
         }
         DataTable GetData(string sOpen, out string sError)
         {
@@ -743,6 +770,8 @@ namespace ZalvaVio
             }
             catch (Exception ex)
             {
+                // The lookup query must not be run against the data connection below.
+                str = "";
                 sError = ex.Message;
             }
             //////////查询
@@ -801,8 +830,8 @@ namespace ZalvaVio
         {
             string sError;
             DataTable data = GetComResDataFilter(m_ActiveNodeResId, iFilterId, out sError);
-            // An empty result disables the grid and leaves the previous data in it.
-            if (data.Rows.Count > 0)
+            // An empty or missing result disables the grid and leaves the previous data in it.
+            if (data != null && data.Rows.Count > 0)
             {
                 ctrlData.TableTitle = sTitle;
                 ctrlData.Enabled = true;
@@ -822,7 +851,10 @@ namespace ZalvaVio
         private void DispImage()
         {
             // Shows the picture stored in PicField of the current row. A missing field, a null
-            // value or anything that cannot be decoded as an image clears the picture box.
+            // value or anything that cannot be decoded as an image clears the picture box. The
+            // picture shown so far is released, as every branch below replaces it.
+            if (ctrlImage.Image != null)
+                ctrlImage.Image.Dispose();
             if (PicField.Length > 0)
             {
                 try
@@ -834,7 +866,9 @@ namespace ZalvaVio
                         {
                             byte[] bytes = (byte[])dataRow[PicField];
                             MemoryStream stream = new MemoryStream(bytes);
-                            ctrlImage.Image = Image.FromStream(stream);
+                            // The image is copied, so it no longer needs the stream.
+                            using (Image image = Image.FromStream(stream))
+                                ctrlImage.Image = new Bitmap(image);
                             stream.Close();
                             ctrlImage.Enabled = true;
                         }
@@ -1415,8 +1449,8 @@ namespace ZalvaVio
                                         if (bFind)
                                             break;
                                     }
-                                    sqlReader.Close();
                                 }
+                                sqlReader.Close();
                             }
                             else if (iTheType == 3)  //ORALCE数据库类型
                             {
@@ -1439,8 +1473,8 @@ namespace ZalvaVio
                                         if (bFind)
                                             break;
                                     }
-                                    oraReader.Close();
                                 }
+                                oraReader.Close();
                             }
                             else
                             {
@@ -1462,8 +1496,8 @@ namespace ZalvaVio
                                         if (bFind)
                                             break;
                                     }
-                                    reader.Close();
                                 }
+                                reader.Close();
                             }
                             if (bFind)
                             {
@@ -1606,9 +1640,10 @@ namespace ZalvaVio
             timRes.Enabled = false;
             if (CheckHandle())
             {
+                RegistryKey regLogin = null;
                 try
                 {
-                    RegistryKey regLogin = Registry.CurrentUser.OpenSubKey(RegistPath, true);
+                    regLogin = Registry.CurrentUser.OpenSubKey(RegistPath, true);
                     if (regLogin != null)
                     {
                         string sValue;
@@ -1650,12 +1685,16 @@ namespace ZalvaVio
                                 }
                             }
                         }
-                        regLogin.Close();
                     }
                 }
                 catch (Exception ex)
                 {
                     string sMsg = ex.Message;
+                }
+                finally
+                {
+                    if (regLogin != null)
+                        regLogin.Close();
                 }
             }
             timRes.Enabled = true;
