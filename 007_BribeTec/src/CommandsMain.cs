@@ -44,7 +44,7 @@ namespace BribeTec
         public static void WriteLog(string sLog)
         {
             string AppPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            string sOut = string.Format("{0:yyyy/MM/dd hh:mm:ss} {1}", DateTime.Now, sLog);
+            string sOut = string.Format("{0:yyyy/MM/dd HH:mm:ss} {1}", DateTime.Now, sLog);
 
             string sLogFile = AppPath + @"\" + "TALRIREXSupport.log";
             if (File.Exists(sLogFile))
@@ -61,7 +61,7 @@ namespace BribeTec
             string AppPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             int indexpoint = AppPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             string MainPath =  AppPath.Substring(0, indexpoint);
-            string sOut = string.Format("{0:yyyy/MM/dd hh:mm:ss} {1}", DateTime.Now, sLog);
+            string sOut = string.Format("{0:yyyy/MM/dd HH:mm:ss} {1}", DateTime.Now, sLog);
             string sLogFile = MainPath + @"\" + "Table\\" + "THCADOraBill.log";
             cadnet.AcadTool.WriteMessage(string.Format("\n向文件{0}输出日志内容{1}\n", sLogFile, sLog));
             if (!File.Exists(sLogFile))
@@ -94,6 +94,8 @@ namespace BribeTec
             m_ayCellResultValue = new System.Collections.Generic.List<string>();
             m_ayCellReadonlyName = new System.Collections.Generic.List<string>();
             m_ayCellReadonlyValue = new System.Collections.Generic.List<string>();
+            m_sActiveName = "";
+            m_sActiveCell = "";
 
 
             string sTag;
@@ -614,7 +616,7 @@ namespace BribeTec
             //获取面板传入的表格数据
             this.GetArgs(args);
             string sKeyTitle = GetTreadKeyTitle();
-            if (sKeyTitle.IndexOf(this.m_sActiveName) >= 0)
+            if (this.m_sActiveName.Length > 0 && sKeyTitle.IndexOf(this.m_sActiveName) >= 0)
             {
                 sValue = this.m_sActiveCell;
             }
@@ -822,12 +824,13 @@ namespace BribeTec
                 {
                     OdbcConnection odbcCon = null;
                     odbcCon = new OdbcConnection();
-                    odbcCon.ConnectionString = dbCnn;
-                    odbcCon.Open();
                     OdbcCommand odbcCommand;
-                    OdbcTransaction odbcTransaction = odbcCon.BeginTransaction();
+                    OdbcTransaction odbcTransaction = null;
                     try
                     {
+                        odbcCon.ConnectionString = dbCnn;
+                        odbcCon.Open();
+                        odbcTransaction = odbcCon.BeginTransaction();
                         odbcCommand = new OdbcCommand("", odbcCon);
                         odbcCommand.Transaction = odbcTransaction;
                         for (i = 0; i < ayCmd.Count; i++)
@@ -845,7 +848,8 @@ namespace BribeTec
                     }
                     catch (System.Exception ex)
                     {
-                        odbcTransaction.Rollback();
+                        if (odbcTransaction != null)
+                            odbcTransaction.Rollback();
                         blCompleted = false;
                         AcadTool.WriteMessage(string.Format("\n发生如下错误:{0}\n", ex.Message));
                         AcadTool.WriteMessage(string.Format("\n{0}发生错误:\n", sErrCmd));
@@ -865,12 +869,13 @@ namespace BribeTec
                 {
                     Oracle.DataAccess.Client.OracleConnection oraCon = null;
                     oraCon = new Oracle.DataAccess.Client.OracleConnection();
-                    oraCon.ConnectionString = dbCnn;
-                    oraCon.Open();
                     Oracle.DataAccess.Client.OracleCommand oraCommand;
-                    Oracle.DataAccess.Client.OracleTransaction oraTransaction = oraCon.BeginTransaction();
+                    Oracle.DataAccess.Client.OracleTransaction oraTransaction = null;
                     try
                     {
+                        oraCon.ConnectionString = dbCnn;
+                        oraCon.Open();
+                        oraTransaction = oraCon.BeginTransaction();
                         oraCommand = new Oracle.DataAccess.Client.OracleCommand("", oraCon);
                         oraCommand.Transaction = oraTransaction;
                         for (i = 0; i < ayCmd.Count; i++)
@@ -888,7 +893,8 @@ namespace BribeTec
                     }
                     catch (System.Exception ex)
                     {
-                        oraTransaction.Rollback();
+                        if (oraTransaction != null)
+                            oraTransaction.Rollback();
                         blCompleted = false;
                         AcadTool.WriteMessage(string.Format("\n发生以下错误:{0}\n", ex.Message));
                         AcadTool.WriteMessage(string.Format("\n{0}发生错误:\n", sErrCmd));
