@@ -1,6 +1,6 @@
-// Stand-in for the suite's helper program, started by the 003 plug-in as
+// Stand-in for the suite's helper program, started by the PCCADMgd_B plug-in as
 // `PCCADResComm.exe <verb> "<project-folder>" ["<arg>"]`; the plug-in then reads
-// <project-folder>\<Verb>_Result.dat. Verb res shows the resource picker (the 005 control
+// <project-folder>\<Verb>_Result.dat. Verb res shows the resource picker (the ZalvaVio control
 // CommResControl) on the project folder, the optional argument naming the active property; on the
 // user's choice it writes CommRes_Result.dat: 2 and the full-row result when a whole row was
 // chosen, else 1 and the cell result. Verbs efc and edps write that file from their arguments,

@@ -1,4 +1,4 @@
-// Short example of 006: opens a drawing in the CAD stand-in, draws a geometry definition through
+// Short example of cadnet: opens a drawing in the CAD stand-in, draws a geometry definition through
 // AcadTool.CreateEntity, inserts a drawing file as a block and lists the model space.
 using System;
 using System.Drawing;

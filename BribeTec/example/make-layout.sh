@@ -1,5 +1,5 @@
 #!/bin/sh
-# Lays out the 007 plug-in's install folder $1 from the build output and these example files:
+# Lays out the BribeTec plug-in's install folder $1 from the build output and these example files:
 # $1/2010 (BribeTec.dll and its libraries, THCADOraQualityConfig.ini), $1/MCADSetting, $1/Table.
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
