@@ -70,7 +70,7 @@ namespace VeldeLor
 			lock (this)
 			{
 				// Removing before any add, or after the last remove, does nothing.
-				if ((m_aEventSinkHelpers != null))
+				if (m_aEventSinkHelpers != null)
 				{
 					// Count is taken before removal, so lastIndex == 1 means this removal empties
 					// the list. The connection point is then released, and the next add calls Init
@@ -125,7 +125,7 @@ namespace VeldeLor
 		{
 			lock (this)
 			{
-				if ((m_aEventSinkHelpers != null))
+				if (m_aEventSinkHelpers != null)
 				{
 					int lastIndex = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < lastIndex; i++)
@@ -153,10 +153,10 @@ namespace VeldeLor
 		}
 
 
-		public __IRenraLixOnLineEx_EventProvider(object riid)
+		public __IRenraLixOnLineEx_EventProvider(object connectionPointContainer)
 		{
-			// Throws InvalidCastException if riid is not a connection point container.
-			m_ConnectionPointContainer = (IConnectionPointContainer)riid;
+			// Throws InvalidCastException if the control is not a connection point container.
+			m_ConnectionPointContainer = (IConnectionPointContainer)connectionPointContainer;
 		}
 
 
