@@ -47,7 +47,7 @@ namespace Tests
         static ResultBuffer Args(params object[] values)
         {
             ResultBuffer rb = new ResultBuffer();
-            foreach (object v in values) rb.Add(new TypedValue(v is string ? 5005 : 5003, v));
+            foreach (object v in values) rb.Add(new TypedValue(v is string ? (int)LispDataType.Text : (int)LispDataType.ShortInteger, v));
             return rb;
         }
 

@@ -79,7 +79,7 @@ namespace BribeTec
         [LispFunction("LSP_TALRIREXSupport_LOADED")]
         public object LSP_TALRIREXSupport_LOADED(ResultBuffer args)
         {
-            return new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTNORM);
+            return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM);
         }
 
         //由Lisp面板传来的参数中获取表格内容
@@ -398,30 +398,30 @@ namespace BribeTec
             ResultBuffer rb = new ResultBuffer();
             if (iReturn == 0)
             {
-                rb.Add(new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTNORM));
+                rb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM));
             }
             else
             {
-                rb.Add(new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTERROR));
+                rb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTERROR));
             }
 
             //增加返回消息参数
             sTag = string.Format("#MSG#={0}", sErrorMessage);
-            rb.Add(new TypedValue((int)AcadTool.RTSTR, sTag));
+            rb.Add(new TypedValue(AcadTool.RTSTR, sTag));
             if (iReturn == 0)
             {
                 if (m_ayCellResultName != null && m_ayCellResultValue != null)
                 {
                     //增加返回参数替换单元格
-                    rb.Add(new TypedValue((int)AcadTool.RTSHORT, 1));
+                    rb.Add(new TypedValue(AcadTool.RTSHORT, 1));
                     WriteLog("更新值 Result");
                     for (i = 0; i < m_ayCellResultName.Count && i < m_ayCellResultValue.Count; i++)
                     {
                         sTag = string.Format("{0}={1}", m_ayCellResultName[i], m_ayCellResultValue[i].Trim());
-                        rb.Add(new TypedValue((int)AcadTool.RTSTR, sTag));
+                        rb.Add(new TypedValue(AcadTool.RTSTR, sTag));
                         WriteLog(sTag);
                     }
-                    rb.Add(new TypedValue((int)AcadTool.RTSHORT, 0));
+                    rb.Add(new TypedValue(AcadTool.RTSHORT, 0));
                 }
 
             }
@@ -476,30 +476,30 @@ namespace BribeTec
             ResultBuffer rb = new ResultBuffer();
             if (iReturn == 0)
             {
-                rb.Add(new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTNORM));
+                rb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM));
             }
             else
             {
-                rb.Add(new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTERROR));
+                rb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTERROR));
             }
 
             //增加返回消息参数
             sTag = string.Format("#MSG#={0}", sErrorMessage);
-            rb.Add(new TypedValue((int)AcadTool.RTSTR, sTag));
+            rb.Add(new TypedValue(AcadTool.RTSTR, sTag));
             if (iReturn == 0)
             {
                 if (m_ayCellResultName != null && m_ayCellResultValue != null)
                 {
                     //增加返回参数替换单元格
-                    rb.Add(new TypedValue((int)AcadTool.RTSHORT, 1));
+                    rb.Add(new TypedValue(AcadTool.RTSHORT, 1));
                     WriteLog("更新值 Result");
                     for (i = 0; i < m_ayCellResultName.Count && i < m_ayCellResultValue.Count; i++)
                     {
                         sTag = string.Format("{0}={1}", m_ayCellResultName[i], m_ayCellResultValue[i].Trim());
-                        rb.Add(new TypedValue((int)AcadTool.RTSTR, sTag));
+                        rb.Add(new TypedValue(AcadTool.RTSTR, sTag));
                         WriteLog(sTag);
                     }
-                    rb.Add(new TypedValue((int)AcadTool.RTSHORT, 0));
+                    rb.Add(new TypedValue(AcadTool.RTSHORT, 0));
                 }
 
 
@@ -553,30 +553,30 @@ namespace BribeTec
             ResultBuffer rb = new ResultBuffer();
             if (iReturn == 0)
             {
-                rb.Add(new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTNORM));
+                rb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM));
             }
             else
             {
-                rb.Add(new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTERROR));
+                rb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTERROR));
             }
 
             //增加返回消息参数
             sTag = string.Format("#MSG#={0}", sErrorMessage);
-            rb.Add(new TypedValue((int)AcadTool.RTSTR, sTag));
+            rb.Add(new TypedValue(AcadTool.RTSTR, sTag));
             if (iReturn == 0)
             {
                 if (m_ayCellResultName != null && m_ayCellResultValue != null)
                 {
                     //增加返回参数替换单元格
-                    rb.Add(new TypedValue((int)AcadTool.RTSHORT, 1));
+                    rb.Add(new TypedValue(AcadTool.RTSHORT, 1));
                     WriteLog("更新值 Result");
                     for (i = 0; i < m_ayCellResultName.Count && i < m_ayCellResultValue.Count; i++)
                     {
                         sTag = string.Format("{0}={1}", m_ayCellResultName[i], m_ayCellResultValue[i].Trim());
-                        rb.Add(new TypedValue((int)AcadTool.RTSTR, sTag));
+                        rb.Add(new TypedValue(AcadTool.RTSTR, sTag));
                         WriteLog(sTag);
                     }
-                    rb.Add(new TypedValue((int)AcadTool.RTSHORT, 0));
+                    rb.Add(new TypedValue(AcadTool.RTSHORT, 0));
                 }
             }
             return rb;
@@ -599,7 +599,7 @@ namespace BribeTec
                 iResult = AcadTool.RTNONE;
             }
             ResultBuffer rb = new ResultBuffer();
-            rb.Add(new TypedValue((int)AcadTool.RTSHORT, iResult));
+            rb.Add(new TypedValue(AcadTool.RTSHORT, iResult));
             return rb;
         }
         /// <summary>
@@ -650,12 +650,12 @@ namespace BribeTec
             }
             //将str中的参数作为数据返回给C#面板
             ResultBuffer rb = new ResultBuffer();
-            rb.Add(new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTNORM));
+            rb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM));
             System.Collections.Generic.List<string> ayQuerySql;
             string sDrawNoCheck;
             this.UpdateCell(out ayQuerySql, out sDrawNoCheck);
             //更新单元格定义
-            rb.Add(new TypedValue((int)AcadTool.RTSTR, string.Format("图号检查={0}", sDrawNoCheck)));
+            rb.Add(new TypedValue(AcadTool.RTSTR, string.Format("图号检查={0}", sDrawNoCheck)));
             return rb;
         }
         private void SplitKeyValue(string sInput, out string sKey, out string sValue)
@@ -768,9 +768,9 @@ namespace BribeTec
 
             }
             ResultBuffer rb = new ResultBuffer();
-            rb.Add(new TypedValue((int)AcadTool.RTSHORT, ret));
-            rb.Add(new TypedValue((int)AcadTool.RTSTR, sConnnect));
-            rb.Add(new TypedValue((int)AcadTool.RTSTR, sConType));
+            rb.Add(new TypedValue(AcadTool.RTSHORT, ret));
+            rb.Add(new TypedValue(AcadTool.RTSTR, sConnnect));
+            rb.Add(new TypedValue(AcadTool.RTSTR, sConType));
             return rb;
         }
 
@@ -815,15 +815,14 @@ namespace BribeTec
             if (dbCnn.Length == 0)
             {
                 AcadTool.WriteMessage("\n未指定连接字符串");
-                return new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTERROR);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTERROR);
             }
             else
             {
                 bool blCompleted = true;
                 if (dbType == "ODBC")
                 {
-                    OdbcConnection odbcCon = null;
-                    odbcCon = new OdbcConnection();
+                    OdbcConnection odbcCon = new OdbcConnection();
                     OdbcCommand odbcCommand;
                     OdbcTransaction odbcTransaction = null;
                     try
@@ -867,8 +866,7 @@ namespace BribeTec
                 }
                 else if (dbType == "ODAC")//Oracle 链接类型
                 {
-                    Oracle.DataAccess.Client.OracleConnection oraCon = null;
-                    oraCon = new Oracle.DataAccess.Client.OracleConnection();
+                    Oracle.DataAccess.Client.OracleConnection oraCon = new Oracle.DataAccess.Client.OracleConnection();
                     Oracle.DataAccess.Client.OracleCommand oraCommand;
                     Oracle.DataAccess.Client.OracleTransaction oraTransaction = null;
                     try
@@ -916,11 +914,11 @@ namespace BribeTec
                 ResultBuffer rb = new ResultBuffer();
                 if (blCompleted)
                 {
-                    rb.Add(new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTNORM));
+                    rb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM));
                 }
                 else
                 {
-                    rb.Add(new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTERROR));
+                    rb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTERROR));
                 }
                 return rb;
             }
@@ -976,19 +974,19 @@ namespace BribeTec
             }
 
             ResultBuffer rb = new ResultBuffer();
-            rb.Add(new TypedValue((int)AcadTool.RTSHORT, ret));
+            rb.Add(new TypedValue(AcadTool.RTSHORT, ret));
             if (ret == AcadTool.RTNORM)
             {
                 for (i = 0; i < recs.Count; i++)
                 {
                     sQuery = recs[i];
-                    rb.Add(new TypedValue((int)AcadTool.RTSTR, sQuery));
+                    rb.Add(new TypedValue(AcadTool.RTSTR, sQuery));
                 }
             }
             else
             {
 
-                rb.Add(new TypedValue((int)AcadTool.RTSTR, sTag));
+                rb.Add(new TypedValue(AcadTool.RTSTR, sTag));
             }
             return rb;
 
@@ -1040,10 +1038,10 @@ namespace BribeTec
             }
 
             ResultBuffer rb = new ResultBuffer();
-            rb.Add(new TypedValue((int)AcadTool.RTSHORT, ret));
+            rb.Add(new TypedValue(AcadTool.RTSHORT, ret));
             if (ret != AcadTool.RTNORM)
             {
-                rb.Add(new TypedValue((int)AcadTool.RTSTR, sTag));
+                rb.Add(new TypedValue(AcadTool.RTSTR, sTag));
             }
             return rb;
         }
@@ -1057,7 +1055,7 @@ namespace BribeTec
             AcadTool.WriteMessage("\nTargetTable排序处理");
             dbsql.Sort();
 
-            return new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTNORM);
+            return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM);
         }
 
         //策略录入面板调用 更新单元格 和更新自绘更新属性
@@ -1124,7 +1122,7 @@ namespace BribeTec
             if (sConfigfile == "")
             {
                 at.currentEditor.WriteMessage("无传入参数");
-                return new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
             PCCADSpace.UpdateCellModel crt = new PCCADSpace.UpdateCellModel();
             crt.m_Debug = false;
@@ -1146,10 +1144,10 @@ namespace BribeTec
             }
             int ret = crt.UpdateCell(out sNameTmp, at.currentEditor);
             ResultBuffer rb = new ResultBuffer();
-            rb.Add(new TypedValue((int)AcadTool.RTSHORT, ret));
+            rb.Add(new TypedValue(AcadTool.RTSHORT, ret));
             for (i = 0; i < crt.m_ayResult.Count; i++)
             {
-                rb.Add(new TypedValue((int)AcadTool.RTSTR, crt.m_ayResult[i]));
+                rb.Add(new TypedValue(AcadTool.RTSTR, crt.m_ayResult[i]));
             }
             return rb;
         }
@@ -1218,7 +1216,7 @@ namespace BribeTec
             if (sConfigfile == "")
             {
                 at.currentEditor.WriteMessage("无传入参数");
-                return new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
             PCCADSpace.UpdateCellModel crt = new PCCADSpace.UpdateCellModel();
             crt.m_Debug = false;
@@ -1388,7 +1386,7 @@ namespace BribeTec
                     }
                 }
                 //回传字段值
-                rb.Add(new TypedValue((int)AcadTool.RTSHORT, j));
+                rb.Add(new TypedValue(AcadTool.RTSHORT, j));
                 if (targetRow >= 0 && targetRow < db.Rows.Count)
                 {
 
@@ -1406,14 +1404,14 @@ namespace BribeTec
                             sTitle = sField;
                         }
                         sNameTmp = string.Format("{0}={1}", sTitle, dr[i].ToString());
-                        rb.Add(new TypedValue((int)AcadTool.RTSTR, sNameTmp));
+                        rb.Add(new TypedValue(AcadTool.RTSTR, sNameTmp));
                     }
                 }
 
             }
             else
             {
-                rb.Add(new TypedValue((int)AcadTool.RTSHORT, AcadTool.RTERROR));
+                rb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTERROR));
             }
             return rb;
         }

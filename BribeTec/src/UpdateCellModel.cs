@@ -3,6 +3,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Xml;
 using Bricscad.EditorInput;
+using cadnet;
 
 namespace PCCADSpace
 {
@@ -25,9 +26,6 @@ namespace PCCADSpace
         /// <summary>One Name=Value a setting item.</summary>
         public List<string> m_ayResult = new List<string>();
 
-        const int RTNORM = 5100;
-        const int RTNONE = 5000;
-
         /// <summary>RTNORM with the results in m_ayResult, or RTNONE with the reason in sError.</summary>
         public int UpdateCell(out string sError, Editor ed)
         {
@@ -36,7 +34,7 @@ namespace PCCADSpace
             if (!File.Exists(m_SetFile))
             {
                 sError = "未找到配置文件" + m_SetFile;
-                return RTNONE;
+                return AcadTool.RTNONE;
             }
             XmlDocument doc = new XmlDocument();
             doc.Load(m_SetFile);
@@ -45,7 +43,7 @@ namespace PCCADSpace
             if (classRoot == null)
             {
                 sError = string.Format("配置文件中未找到节点{0}/{1}", m_SetRoot, m_UpdateClassRoot);
-                return RTNONE;
+                return AcadTool.RTNONE;
             }
             foreach (XmlNode node in classRoot.ChildNodes)
             {
@@ -56,7 +54,7 @@ namespace PCCADSpace
                 if (m_Debug && ed != null)
                     ed.WriteMessage("\n" + sResult);
             }
-            return RTNORM;
+            return AcadTool.RTNORM;
         }
 
         string Lookup(string sName)
