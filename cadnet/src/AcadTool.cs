@@ -431,7 +431,6 @@ namespace cadnet
         public static void AddRegAppTableRecord(string regAppName)
         {
             Document drawDoc = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-            Editor ed = drawDoc.Editor;
             Database db = drawDoc.Database;
 
             // Get the current drawing database
@@ -773,7 +772,6 @@ namespace cadnet
         /// <returns>The resulting ObjectId of the new entity</returns>
         public static ObjectId CreateEntity(CGeoEntity_DataLine dat)
         {
-            ObjectId idTmp = ObjectId.Null;
             Line l = new Line();
             l.StartPoint = new Point3d(dat.m_start.X, dat.m_start.Y, 0);
             l.EndPoint = new Point3d(dat.m_end.X, dat.m_end.Y, 0);
@@ -788,12 +786,11 @@ namespace cadnet
         /// <returns>The resulting ObjectID of the new entity</returns>
         public static ObjectId CreateEntity(CGeoEntity_DataArc dat)
         {
-            ObjectId idTmp = ObjectId.Null;
             Arc a = new Arc();
             a.Center = new Point3d(dat.m_center.X, dat.m_center.Y, 0);
-            a.Radius = (double)dat.m_radiu;
-            a.StartAngle = (double)dat.m_startAngle;
-            a.EndAngle = (double)dat.m_endAngle;
+            a.Radius = dat.m_radiu;
+            a.StartAngle = dat.m_startAngle;
+            a.EndAngle = dat.m_endAngle;
             return AcadTool.appendEntity(a);
         }
 
@@ -804,12 +801,11 @@ namespace cadnet
         /// <returns>The resulting object Id in the drawing</returns>
         public static ObjectId CreateEntity(CGeoEntity_DataCircle dat)
         {
-            ObjectId idTmp = ObjectId.Null;
             Circle c = new Circle();
             // Only X and Y are taken from the definition. The circle is always placed at Z 0, as
             // are all the entities built from definitions here.
             c.Center = new Point3d(dat.m_center.X, dat.m_center.Y, 0);
-            c.Radius = (double)dat.m_radiu;
+            c.Radius = dat.m_radiu;
             return AcadTool.appendEntity(c);
         }
 
@@ -907,13 +903,13 @@ namespace cadnet
             if (dat.m_Fill == true)
             {
                 Solid s = new Solid();
-                s.SetPointAt((short)0, ptAll[0]);
-                s.SetPointAt((short)1, ptAll[1]);
+                s.SetPointAt(0, ptAll[0]);
+                s.SetPointAt(1, ptAll[1]);
                 // A Solid takes its vertices in Z order, not around the edge. The third and fourth
                 // corners go in as ptAll[3] then ptAll[2], so the fill covers the whole rectangle
                 // instead of crossing over itself as a bow-tie.
-                s.SetPointAt((short)2, ptAll[3]);
-                s.SetPointAt((short)3, ptAll[2]);
+                s.SetPointAt(2, ptAll[3]);
+                s.SetPointAt(3, ptAll[2]);
                 s.Color = Teigha.Colors.Color.FromColor(dat.m_FillColor);
                 idTmp = AcadTool.appendEntity(s);
             }
@@ -938,9 +934,6 @@ namespace cadnet
         /// <returns>The object Id for the entity drawn in the drawing</returns>
         public static ObjectId CreateEntity(CGeoEntity_DataText dat, double dTxtHeight = 0)
         {
-            AcadTool acadTool = new AcadTool();
-
-            ObjectId idTmp = ObjectId.Null;
             MText t = new MText();
             // A height that fequ treats as zero means no height was given. In that case the new
             // MText's own default TextHeight is used, and the quarter-height offsets below are
@@ -1021,7 +1014,6 @@ namespace cadnet
         public static ObjectId CreateEntity(CGeoEntity_DataDimension_Aligned dat)
         {
             Database db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
-            ObjectId idTmp = ObjectId.Null;
 
             AlignedDimension ad = new AlignedDimension();
             ad.XLine1Point = new Point3d(dat.m_ptStart.X, dat.m_ptStart.Y, 0);
@@ -1041,7 +1033,6 @@ namespace cadnet
         public static ObjectId CreateEntity(CGeoEntity_DataDimension_Rotated dat)
         {
             Database db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
-            ObjectId idTmp = ObjectId.Null;
 
             RotatedDimension ad = new RotatedDimension();
             ad.XLine1Point = new Point3d(dat.m_ptStart.X, dat.m_ptStart.Y, 0);
