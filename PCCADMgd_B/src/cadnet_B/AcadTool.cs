@@ -11,7 +11,6 @@ using Bricscad.PlottingServices;
 
 using TG = Teigha.Geometry;
 
-using BAp = Bricscad.ApplicationServices.Application;
 using BApp = Bricscad.ApplicationServices.Application;
 using DBSys = Teigha.DatabaseServices.SymbolUtilityServices;
 
