@@ -233,7 +233,6 @@ namespace BribeTec
             int iPos;
             string sName;
             string sValue;
-            string sResultName;
             System.Collections.Generic.List<string> rayFieldName;
             System.Collections.Generic.List<string> rayFieldValue;
             HGGCQuery hgQuery = new HGGCQuery();
@@ -610,7 +609,7 @@ namespace BribeTec
         [LispFunction("LSP_MXB_CheckCell")]
         public object LSP_MXB_CheckCell(ResultBuffer args)
         {
-            int ret = AcadTool.RTNONE, rl;
+            int rl;
             string sErrorMessage;
             string sValue = "";
             //获取面板传入的表格数据
